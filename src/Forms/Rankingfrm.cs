@@ -25,7 +25,7 @@ namespace Company.cube.Forms
     {
         public static Timer m_Timer = null;
         public static string ProjectAppPath = Process.GetCurrentProcess().MainModule.FileName;
-        public static string ProjectPath = ProjectAppPath.Substring(0, ProjectAppPath.LastIndexOf('\\'));
+        public static string ProjectPath = Application.StartupPath;
         public static string temppid = string.Empty;
 
         private int tempcount = 0;

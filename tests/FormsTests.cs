@@ -1,0 +1,81 @@
+using System;
+using System.Configuration;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Company.cube;
+using Company.cube.Class;
+using Company.cube.Forms;
+using Company.cube.Library;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Company.cube.Tests
+{
+    /// <summary>
+    /// 窗体：主窗体、微信窗口、排名窗口（需要显示器，xvfb-run）
+    /// </summary>
+    public class FormsTests
+    {
+        internal static void WaitFor(Func<bool> done, int seconds = 60)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            Assert.True(done());
+        }
+
+        static void Click(Control control)
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { EventArgs.Empty });
+        }
+
+        [Fact]
+        public void Mainfrm_MakesConfigFromSettings_AndHandsItToSiteCheck()
+        {
+            CStatusCheck.finished = false;
+            using (Mainfrm frm = new Mainfrm())
+            {
+                frm.Show();
+                Thread.Sleep(500);
+                WaitFor(() => KeywordClass.KeyWordState && CKeyword.KeyWordState);
+
+                Button check = (Button)frm.Controls.Find("btnCheck", true)[0];
+                check.PerformClick();
+                WaitFor(() => check.Enabled);
+
+                Assert.Equal(ConfigurationManager.AppSettings["CID"], CStatusCheck.config.CID);
+                Assert.Equal(ConfigurationManager.AppSettings["URL"], CStatusCheck.config.URL);
+                Assert.Equal(ConfigurationManager.AppSettings["SerialNo"], CStatusCheck.config.SerialNo);
+            }
+        }
+
+        [Fact]
+        public void Weixinfrm_ClosesOnConfirmPanel()
+        {
+            Weixinfrm frm = new Weixinfrm();
+            frm.Show();
+            Click(frm.Controls.Find("panel2", true)[0]);
+            Assert.True(frm.IsDisposed);
+        }
+
+        [Fact]
+        public void Rankingfrm_OpensWithOwner_AndCloseButtonHidesIt()
+        {
+            using (Form owner = new Form { Text = "owner" })
+            using (Rankingfrm frm = new Rankingfrm { Tag = new UserConfig { CID = "1001", URL = "localhost", SerialNo = "1" } })
+            {
+                owner.Show();
+                frm.Show(owner);
+                Assert.NotNull(frm.Controls.Find("panel_titleleft", true)[0].BackgroundImage);
+                Click(frm.Controls.Find("btnClose", true)[0]);
+                Assert.False(frm.Visible);
+                Assert.Equal(DialogResult.OK, frm.DialogResult);
+            }
+        }
+    }
+}
