@@ -1,12 +1,18 @@
 #!/bin/bash
-# bash run.sh test ：安装缺少的 Mono 和 Xvfb，编译并运行测试
-# bash run.sh start：编译并启动程序（有显示器时用它，否则在 Xvfb 中）
+# bash run.sh test ：安装缺少的 Mono 和 Xvfb，编译，启动替身服务器，运行测试
+# bash run.sh start：编译，启动替身服务器和程序（有显示器时用它，否则在 Xvfb 中）；程序退出后替身服务器随之停止
 set -e
 cd "$(dirname "$0")"
 if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null; then
     apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb xauth
 fi
 dotnet build src
+dotnet build stubs/StubServer
+mono stubs/StubServer/bin/Debug/net48/StubServer.exe stubs > stubs/StubServer/bin/StubServer.log 2>&1 &
+trap "kill $!" EXIT
+for i in $(seq 60); do (echo > /dev/tcp/127.0.0.1/80) 2>/dev/null && break; sleep 0.5; done
+# 发往其他网站的请求（搜索引擎）经替身服务器，本机地址不经代理
+export http_proxy=http://127.0.0.1:80
 if [ "$1" = "start" ]; then
     cd src/bin/Debug/net48
     if [ -n "$DISPLAY" ]; then mono Company.cube.exe; else xvfb-run -a mono Company.cube.exe; fi

@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.Reflection;
 using System.Threading;
+using System.Web.Util;
 using System.Windows.Forms;
 using Company.cube;
 using Company.cube.Class;
@@ -18,6 +19,21 @@ namespace Company.cube.Tests
     /// </summary>
     public class FormsTests
     {
+        public FormsTests()
+        {
+            Setup();
+        }
+
+        /// <summary>
+        /// 测试宿主的 AppDomain 里，Mono 的 HttpUtility 第一次取编码器时会换掉配置系统，之后读不到 appSettings，所以先设好编码器；
+        /// 程序目录指向测试输出目录
+        /// </summary>
+        internal static void Setup()
+        {
+            HttpEncoder.Current = new HttpEncoder();
+            Rankingfrm.ProjectPath = AppDomain.CurrentDomain.BaseDirectory;
+        }
+
         internal static void WaitFor(Func<bool> done, int seconds = 60)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);

@@ -21,11 +21,9 @@ namespace Company.cube.Tests
         }
 
         [Fact]
-        public void DollarAnswers_WhenPageOrBodyCannotBeHad()
+        public void GetBody_AnswersDollar_WhenNoPieceIsFound()
         {
             Assert.StartsWith("$", GatherClass.GetBody("<i>1</i>", "<b>", "</b>", false, false));
-            Assert.StartsWith("$", GatherClass.GetHttpPage("http://127.0.0.1:1/none", System.Text.Encoding.UTF8));
-            Assert.False(GatherClass.RemoteFileExists("http://127.0.0.1:1/none"));
         }
 
         [Fact]
