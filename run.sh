@@ -6,8 +6,13 @@ cd "$(dirname "$0")"
 if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null; then
     apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb xauth
 fi
-dotnet build src
+if [ "$1" = "start" ]; then dotnet build src; else dotnet build tests; fi
 dotnet build stubs/StubServer
+dotnet build stubs/RankingReal
+# Ranking.Real 的替身放在程序旁边（测试时程序目录为测试输出目录）
+for dir in src/bin/Debug/net48 tests/bin/Debug/net48; do
+    if [ -d $dir ]; then cp stubs/RankingReal/bin/Debug/net48/Ranking.Real.exe $dir/; fi
+done
 mono stubs/StubServer/bin/Debug/net48/StubServer.exe stubs > stubs/StubServer/bin/StubServer.log 2>&1 &
 trap "kill $!" EXIT
 for i in $(seq 60); do (echo > /dev/tcp/127.0.0.1/80) 2>/dev/null && break; sleep 0.5; done
@@ -17,5 +22,5 @@ if [ "$1" = "start" ]; then
     cd src/bin/Debug/net48
     if [ -n "$DISPLAY" ]; then mono Company.cube.exe; else xvfb-run -a mono Company.cube.exe; fi
 else
-    xvfb-run -a dotnet test tests
+    xvfb-run -a dotnet test tests --no-build
 fi

@@ -1,10 +1,8 @@
 using System;
-using System.Configuration;
 using System.Reflection;
 using System.Threading;
 using System.Web.Util;
 using System.Windows.Forms;
-using Company.cube;
 using Company.cube.Class;
 using Company.cube.Forms;
 using Company.cube.Library;
@@ -34,9 +32,9 @@ namespace Company.cube.Tests
             Rankingfrm.ProjectPath = AppDomain.CurrentDomain.BaseDirectory;
         }
 
-        internal static void WaitFor(Func<bool> done, int seconds = 60)
+        internal static void WaitFor(Func<bool> done)
         {
-            DateTime end = DateTime.Now.AddSeconds(seconds);
+            DateTime end = DateTime.Now.AddSeconds(60);
             while (!done() && DateTime.Now < end)
             {
                 Application.DoEvents();
@@ -64,9 +62,10 @@ namespace Company.cube.Tests
                 check.PerformClick();
                 WaitFor(() => check.Enabled);
 
-                Assert.Equal(ConfigurationManager.AppSettings["CID"], CStatusCheck.config.CID);
-                Assert.Equal(ConfigurationManager.AppSettings["URL"], CStatusCheck.config.URL);
-                Assert.Equal(ConfigurationManager.AppSettings["SerialNo"], CStatusCheck.config.SerialNo);
+                Assert.Equal("1001", CStatusCheck.config.CID);
+                Assert.Equal("localhost", CStatusCheck.config.URL);
+                Assert.Equal("1001-2026", CStatusCheck.config.SerialNo);
+                Assert.StartsWith("得分：", frm.Controls.Find("lblPoints", true)[0].Text);
             }
         }
 
