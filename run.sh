@@ -1,10 +1,14 @@
 #!/bin/bash
-# bash run.sh test ：安装缺少的 Mono 和 Xvfb，编译，启动替身服务器，运行测试
-# bash run.sh start：编译，启动替身服务器和程序（有显示器时用它，否则在 Xvfb 中）；程序退出后替身服务器随之停止
+# bash run.sh test ：安装缺少的 Mono、Xvfb 和中文字体，编译，启动替身服务器，运行测试
+# bash run.sh start：同样安装所缺，编译，启动替身服务器和程序（有显示器时用它，否则在 Xvfb 中）；程序退出后替身服务器随之停止
 set -e
 cd "$(dirname "$0")"
-if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null; then
-    apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb xauth
+# 缺少 Mono、Xvfb 或中文字体（fc-list :lang=zh 无输出）时安装，否则界面上的中文显示为方框
+pkgs=""
+command -v mono >/dev/null && command -v xvfb-run >/dev/null || pkgs="mono-complete xvfb xauth"
+[ -n "$(fc-list :lang=zh 2>/dev/null)" ] || pkgs="$pkgs fonts-wqy-microhei"
+if [ -n "$pkgs" ]; then
+    apt-get update && DEBIAN_FRONTEND=noninteractive apt-get install -y $pkgs
 fi
 if [ "$1" = "start" ]; then dotnet build src; else dotnet build tests; fi
 dotnet build stubs/StubServer
