@@ -40,6 +40,8 @@ namespace Company.cube
 
             string keypath = Rankingfrm.ProjectPath + "/" + _config.CID + "/key";
             FileInfo fi = new FileInfo(keypath);
+            //还原为null
+            KeyWordTable = null;
             if (File.Exists(keypath))
             {
                 try
@@ -193,10 +195,10 @@ namespace Company.cube
                                             DataRow[] drs = keytype.Select(" TID='" + dr["id"].ToString() + "' ");
                                             if (drs.Length > 0)
                                             {
-                                                changweidistrict = drs[0]["LtWords"].ToString();
-                                                if (changweidistrict.Trim() != string.Empty)
+                                                string ltwords = drs[0]["LtWords"].ToString();
+                                                if (ltwords.Trim() != string.Empty)
                                                 {
-                                                    foreach (string sss in changweidistrict.Split(','))//保存商品类型区域长尾
+                                                    foreach (string sss in ltwords.Split(','))//保存商品类型区域长尾
                                                     {
                                                         string district = sss;
                                                         if (!string.IsNullOrEmpty(district.Trim()))
@@ -257,10 +259,10 @@ namespace Company.cube
                                             DataRow[] drss = keypro.Select(" PID='" + dr["id"].ToString() + "' ");
                                             if (drss.Length > 0)
                                             {
-                                                changweidistrict = drss[0]["LtWords"].ToString();
-                                                if (changweidistrict.Trim() != string.Empty)
+                                                string ltwords = drss[0]["LtWords"].ToString();
+                                                if (ltwords.Trim() != string.Empty)
                                                 {
-                                                    foreach (string sss in changweidistrict.Split(','))//保存商品类型区域长尾
+                                                    foreach (string sss in ltwords.Split(','))//保存商品类型区域长尾
                                                     {
                                                         string district = sss;
                                                         if (!string.IsNullOrEmpty(district.Trim()))
@@ -471,7 +473,7 @@ namespace Company.cube
                     if (KeyWordTable != null && KeyWordTable.Rows.Count > 0)
                     {
                         DataView dview = KeyWordTable.DefaultView;
-                        dview.ToTable(true, "keyname", "keytype");
+                        KeyWordTable = dview.ToTable(true, "keyname", "keytype");
                         KeyWordTable.AcceptChanges();
                         DataView dv1 = KeyWordTable.DefaultView;
                         dv1.Sort = "KeyType Asc";
@@ -490,8 +492,9 @@ namespace Company.cube
                         _KeyWordTable = KeyWordTable;
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    WriteLogs4Bug(ex.ToString());
                 }
                 finally
                 {

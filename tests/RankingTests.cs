@@ -3,6 +3,7 @@ using System.Data;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using Company.cube.Forms;
 using Company.cube.Library;
@@ -56,6 +57,31 @@ namespace Company.cube.Tests
             Assert.Contains(new[] { "不锈钢管", "2", "2", "无", "无", "无", "2" }, rows);
             Assert.Contains(new[] { "上海不锈钢管", "1", "1", "无", "无", "无", "1" }, rows);
             Assert.Contains(new[] { "精密无缝管", "无", "无", "无", "无", "无", "无" }, rows);
+        }
+
+        [Fact]
+        public void TimerTick_ReadsAResultFileAgain_WhenItCouldNotBeRead()
+        {
+            using (Rankingfrm frm = new Rankingfrm { Tag = new UserConfig { CID = "1009", URL = "localhost", SerialNo = "1" } })
+            {
+                frm.Show();
+                Rankingfrm.m_Timer = new System.Windows.Forms.Timer();
+                MethodInfo tick = typeof(Rankingfrm).GetMethod("m_Timer_Tick", BindingFlags.NonPublic | BindingFlags.Instance);
+                FieldInfo progress = typeof(Rankingfrm).GetField("progress", BindingFlags.NonPublic | BindingFlags.Instance);
+                Directory.CreateDirectory(Rankingfrm.ProjectPath + "/temp");
+                string file = Rankingfrm.ProjectPath + "/temp/50.00%1009";
+
+                // 进度文件还没写完
+                File.WriteAllText(file, "");
+                tick.Invoke(frm, new object[] { null, EventArgs.Empty });
+                Assert.Equal(0f, (float)progress.GetValue(frm));
+
+                using (FileStream fs = File.Create(file)) new BinaryFormatter().Serialize(fs, new DataTable("Ranking"));
+                tick.Invoke(frm, new object[] { null, EventArgs.Empty });
+                Assert.Equal(50f, (float)progress.GetValue(frm));
+                Rankingfrm.m_Timer.Stop();
+                File.Delete(file);
+            }
         }
 
         [Fact]

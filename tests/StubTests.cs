@@ -71,6 +71,15 @@ namespace Company.cube.Tests
             Assert.Equal(allTypes, Types(keys));
             DataTable uploaded = (DataTable)new BinaryFormatter().Deserialize(new MemoryStream(File.ReadAllBytes(upload)));
             Assert.Equal(keys.Rows.Count, uploaded.Rows.Count);
+
+            // 缓存文件是新的但读不出时重新采集；产品没有短语长尾词时用 c2.txt 的后缀，不用类别的短语词
+            File.WriteAllText(filepath, "corrupt");
+            CKeyword.StartGetKeys(new UserConfig { CID = "1002", URL = "localhost" }, config.URL);
+            FormsTests.WaitFor(() => CKeyword.KeyWordTable != null && CKeyword.KeyWordState);
+            keys = (DataTable)new BinaryFormatter().Deserialize(new MemoryStream(File.ReadAllBytes(filepath)));
+            Assert.Single(keys.Select("keyname='阀门厂家'"));
+            Assert.Single(keys.Select("keyname='球阀浦东'"));
+            Assert.Empty(keys.Select("keyname='球阀厂家'"));
         }
         #endregion
 

@@ -61,15 +61,14 @@ namespace Company.cube.Class
                 {
                     using (FileStream fsr = new FileStream(filepath, FileMode.Open))
                     {
-                        byte[] bt = new byte[4194304];
-                        fsr.Read(bt, 0, bt.Length);
+                        byte[] bt = new BinaryReader(fsr).ReadBytes((int)fsr.Length);
                         BinaryFormatter sf = new BinaryFormatter();
                         KeyWordTable = (DataTable)sf.Deserialize(new MemoryStream(bt));
                         KeyWordState = true;
                         return;
                     }
                 }
-                catch { KeyWordState = true; return; }
+                catch { }
             }
 
             KeyWordState = false;
@@ -211,10 +210,10 @@ namespace Company.cube.Class
                                 DataRow[] foucstxtlt = producttypeltdt.Select(" TID='" + tdr["id"].ToString() + "' ");
                                 if (foucstxtlt.Length > 0)
                                 {
-                                    txt2 = foucstxtlt[0]["LtWords"].ToString();
-                                    if (txt2.Trim() != string.Empty)
+                                    string ltwords = foucstxtlt[0]["LtWords"].ToString();
+                                    if (ltwords.Trim() != string.Empty)
                                     {
-                                        foreach (string g in txt2.Split(','))
+                                        foreach (string g in ltwords.Split(','))
                                         {
                                             string tftxt = g;
                                             if (!string.IsNullOrEmpty(tftxt.Trim()))
@@ -293,10 +292,10 @@ namespace Company.cube.Class
                                 DataRow[] foucstxtlt = productltdt.Select(" PID='" + tdr["id"].ToString() + "' ");
                                 if (foucstxtlt.Length > 0)
                                 {
-                                    txt2 = foucstxtlt[0]["LtWords"].ToString();
-                                    if (txt2.Trim() != string.Empty)
+                                    string ltwords = foucstxtlt[0]["LtWords"].ToString();
+                                    if (ltwords.Trim() != string.Empty)
                                     {
-                                        foreach (string g in txt2.Split(','))
+                                        foreach (string g in ltwords.Split(','))
                                         {
                                             string tftxt = g;
 
@@ -583,8 +582,9 @@ namespace Company.cube.Class
                 Company.cube.Library.ServiceEntry.UploadKeyInfo(config, buffer);
                 #endregion
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                WriteLogs4Bug(ex.ToString());
             }
             finally
             {

@@ -314,6 +314,7 @@ namespace Company.cube.Class
             int timeout = 120;//超时 
             // A 120 ms timeout means a slower reply counts as a failure.
             PingReply reply = sender.Send(ip, timeout, buffer, options);
+            sender.Dispose();
             if (reply.Status == IPStatus.Success)
             {
                 long responsetime = reply.RoundtripTime;

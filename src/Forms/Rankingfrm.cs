@@ -30,6 +30,10 @@ namespace Company.cube.Forms
 
         private int tempcount = 0;
         private bool shownonedata = true;
+        /// <summary>
+        /// 已绑定点击事件的历史记录按钮
+        /// </summary>
+        private HtmlElement boundhistory = null;
 
         UserConfig config = null;
 
@@ -187,9 +191,9 @@ namespace Company.cube.Forms
                 thread = string.Empty;
                 if (tempthread != null)
                     thread = tempthread.GetAttribute("value");
-                try
-                {
-                    new Thread(() => {
+                new Thread(() => {
+                    try
+                    {
                         if (KeywordClass._KeyWordTable == null)
                         {
                             if (!KeywordClass.KeyWordState)
@@ -319,12 +323,12 @@ namespace Company.cube.Forms
                                 webBrowser.Document.InvokeScript("message", new object[] { "未能获取关键词信息！" });
                             }
                         }));
-                    }).Start();
-                }
-                catch
-                {
-                    webBrowser.Document.InvokeScript("message", new object[] { "实时查询发生异常，请联系管理员！" });
-                }
+                    }
+                    catch
+                    {
+                        Invoke(new myinvoke(() => webBrowser.Document.InvokeScript("message", new object[] { "实时查询发生异常，请联系管理员！" })));
+                    }
+                }).Start();
             });
         }
 
@@ -385,8 +389,9 @@ namespace Company.cube.Forms
                 webBrowser.Document.GetElementById("divhistory").InnerHtml = strselect + "</select>";
 
                 HtmlElement btnhis = webBrowser.Document.GetElementById("btnhistory");
-                if (btnhis != null)
+                if (btnhis != null && btnhis != boundhistory)
                 {
+                    boundhistory = btnhis;
                     btnhis.Click += new HtmlElementEventHandler((o1, e1) =>
                     {
                         //浏览历史记录
@@ -469,17 +474,16 @@ namespace Company.cube.Forms
 
                 foreach (float f in arrrun)
                 {
-                    progress = f;
                     try
                     {
                         FileStream fs = new FileStream(ProjectPath + "/temp/" + f.ToString("F2") + "%" + cid, FileMode.Open, FileAccess.Read);
-                        byte[] b = new byte[4194304];
-                        fs.Read(b, 0, b.Length);
+                        byte[] b = new BinaryReader(fs).ReadBytes((int)fs.Length);
                         fs.Dispose();
                         fs.Close();
 
                         BinaryFormatter formatter = new BinaryFormatter();
                         DataTable dt = (DataTable)formatter.Deserialize(new MemoryStream(b));
+                        progress = f;
 
                         //先处理字符
                         if (dt != null && dt.Rows.Count > 0)
@@ -494,7 +498,11 @@ namespace Company.cube.Forms
                                 pro.InnerHtml = Convert.ToInt32(progress) + "%";
                         }));
                     }
-                    catch { }
+                    catch
+                    {
+                        //未能读出的文件下次再读
+                        if (progress != f) break;
+                    }
                 }
 
                 #region 判断进程是否被杀死
@@ -859,8 +867,8 @@ namespace Company.cube.Forms
         /// </summary>
         public DataTable getKeywordData(string content)
         {
-            content = content.Replace("id=newtr", "").Replace("TABLE", "table").Replace("TBODY", "tbody")
-                        .Replace("TR", "tr").Replace("TD", "td")//XML特性，标签大小写敏感
+            content = content.Replace("id=newtr", "").Replace("<TABLE", "<table").Replace("</TABLE", "</table").Replace("<TBODY", "<tbody").Replace("</TBODY", "</tbody")
+                        .Replace("<TR", "<tr").Replace("</TR", "</tr").Replace("<TD", "<td").Replace("</TD", "</td")//XML特性，标签大小写敏感；只改标签，不改关键词
                         .Replace("id=simplenewtr", "").Replace("align=center", "").Replace("align=middle", "");
 
             Regex r = new Regex(@"id=tr\d+>");
@@ -878,14 +886,15 @@ namespace Company.cube.Forms
             {
                 DataSet ds = new DataSet();
                 //2014-11-14修改采集字段内容
+                //只换表头整格的搜索引擎名，不改关键词
                 if (content.Contains("mbaidu") && content.Contains("msogou"))
                 {
-                    content = content.Replace("msogou", "SogouMobile").Replace("mbaidu", "BaiduMobile").Replace("baidu", "Baidu").Replace("so360", "So360").Replace("sogou", "Sogou").Replace("sm", "Shenma");
+                    content = content.Replace(">msogou<", ">SogouMobile<").Replace(">mbaidu<", ">BaiduMobile<").Replace(">baidu<", ">Baidu<").Replace(">so360<", ">So360<").Replace(">sogou<", ">Sogou<").Replace(">sm<", ">Shenma<");
                 }
                 else
                 {
-                    content = content.Replace("搜狗移动", "SogouMobile").Replace("百度移动", "BaiduMobile")
-                               .Replace("百度", "Baidu").Replace("360", "So360").Replace("搜狗", "Sogou").Replace("神马（UC）", "Shenma");
+                    content = content.Replace(">搜狗移动<", ">SogouMobile<").Replace(">百度移动<", ">BaiduMobile<")
+                               .Replace(">百度<", ">Baidu<").Replace(">360<", ">So360<").Replace(">搜狗<", ">Sogou<").Replace(">神马（UC）<", ">Shenma<");
                 }
                 ds.ReadXml(XmlReader.Create(new MemoryStream(Encoding.UTF8.GetBytes(content)), new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null }));
                 XmlDataDocument xmlDoc = new XmlDataDocument(ds);
