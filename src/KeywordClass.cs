@@ -358,7 +358,7 @@ namespace Company.cube
                             }
                         }
                     }
-                    #region 3.1.7.1
+                    #region 特征词和商贸通词
 
                     DataSet fwds = new DataSet();
                     fwds = ServiceEntry.GetFeatureWord(_config);
@@ -450,7 +450,7 @@ namespace Company.cube
                         }
                     }
                     #endregion
-                    #region 3.1.9
+                    #region 自定义关键词
                     string extrakeywords = string.Empty;
                     extrakeywords = GatherClass.GetHttpPage("http://" + _config.URL + "/extrakeywords.txt", Encoding.Default).Replace("，", ",").Replace(".", ",").Replace("|", ",");//获取自定义长尾关键词文件
                     if (extrakeywords.ToLower().Contains("html"))
