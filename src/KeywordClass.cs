@@ -17,7 +17,7 @@ namespace Company.cube
 {
     public class KeywordClass
     {
-        public static System.Data.DataTable KeyWordTable = null;
+        public static DataTable KeyWordTable = null;
         public static bool KeyWordState = true;//默认读完关键词
         private static UserConfig _config = null;
         public static DataTable _KeyWordTable = null;
@@ -111,8 +111,8 @@ namespace Company.cube
                         DataSet newds = ServiceEntry.GetNewsKey(_config);
                         if (newds != null && newds.Tables.Count > 0)
                         {
-                            DataTable dttt = newds.Tables[0];
-                            foreach (DataRow dr in dttt.Rows)
+                            DataTable newsKeyDt = newds.Tables[0];
+                            foreach (DataRow dr in newsKeyDt.Rows)
                             {
                                 if (dr["keyname"].ToString().Trim() != "")
                                 {
@@ -122,7 +122,7 @@ namespace Company.cube
                                         if (KeyWordTable.Select("keyname='" + str.Replace("'", "’") + "'").Length == 0)
                                         {
                                             DataRow dr1 = KeyWordTable.NewRow();
-                                            dr1[0] = str.ToString().Replace("'", "’"); dr1[1] = 4;
+                                            dr1[0] = str.Replace("'", "’"); dr1[1] = 4;
                                             KeyWordTable.Rows.Add(dr1);
                                             KeyWordTable.AcceptChanges();
                                         }
@@ -130,7 +130,7 @@ namespace Company.cube
                                 }
                             }
                         }
-                        bool isntGetfrom = true;
+                        bool readtxtsuccess = true;
                         string changweicity = string.Empty;//保存市级长尾
                         string changweidistrict = string.Empty;//保存区级长尾
                         try
@@ -143,9 +143,9 @@ namespace Company.cube
                         }
                         catch
                         {
-                            isntGetfrom = false;
+                            readtxtsuccess = false;
                         }
-                        if (isntGetfrom)
+                        if (readtxtsuccess)
                         {
                             DataSet dschangwei = ServiceEntry.GetServiceData(_config, "<common><ProductType needitem=\"id,typename,parentid,contents\" IsDel=\"0\" /><Products needitem=\"id,ProductName,Contents\" IsDel=\"0\"/></common>");
                             if (dschangwei != null)
@@ -156,19 +156,19 @@ namespace Company.cube
                                 DataTable changweiPro = null;
                                 if (dschangwei.Tables.Count > 1 && dschangwei.Tables[1] != null)
                                     changweiPro = dschangwei.Tables[1];
-                                DataTable keytype = new DataTable();
-                                DataTable keypro = new DataTable();
+                                DataTable producttypeltdt = new DataTable();
+                                DataTable productltdt = new DataTable();
                                 if (IsNew)
                                 {
                                     DataSet newtype = ServiceEntry.GetProTypeData(_config);
                                     if (newtype != null)
                                     {
-                                        keytype = newtype.Tables[0];
+                                        producttypeltdt = newtype.Tables[0];
                                     }
                                     DataSet newpro = ServiceEntry.GetProData(_config);
                                     if (newpro != null)
                                     {
-                                        keypro = newpro.Tables[0];
+                                        productltdt = newpro.Tables[0];
                                     }
                                 }
                                 if (changweiType != null)
@@ -179,9 +179,8 @@ namespace Company.cube
                                         {
                                             if (!string.IsNullOrEmpty(changweicity) && !changweicity.ToLower().Contains("html"))
                                             {
-                                                foreach (string str in changweicity.Split(','))//保存商品类型城市长尾
+                                                foreach (string city in changweicity.Split(','))//保存商品类型城市长尾
                                                 {
-                                                    string city = str;
                                                     if (!string.IsNullOrEmpty(city.Trim()))
                                                     {
                                                         string keyname = city + dr["typename"];
@@ -190,17 +189,16 @@ namespace Company.cube
                                                 }
                                             }
                                         }
-                                        else if (IsNew && keytype.Rows.Count > 0)
+                                        else if (IsNew && producttypeltdt.Rows.Count > 0)
                                         {
-                                            DataRow[] drs = keytype.Select(" TID='" + dr["id"].ToString() + "' ");
+                                            DataRow[] drs = producttypeltdt.Select(" TID='" + dr["id"].ToString() + "' ");
                                             if (drs.Length > 0)
                                             {
                                                 string ltwords = drs[0]["LtWords"].ToString();
                                                 if (ltwords.Trim() != string.Empty)
                                                 {
-                                                    foreach (string sss in ltwords.Split(','))//保存商品类型区域长尾
+                                                    foreach (string district in ltwords.Split(','))//保存商品类型区域长尾
                                                     {
-                                                        string district = sss;
                                                         if (!string.IsNullOrEmpty(district.Trim()))
                                                         {
                                                             if (drs[0]["IsFront"].ToString() == "0")
@@ -222,9 +220,8 @@ namespace Company.cube
                                         {
                                             if (!string.IsNullOrEmpty(changweidistrict) && !changweidistrict.ToLower().Contains("html"))
                                             {
-                                                foreach (string str in changweidistrict.Split(','))//保存商品类型城市长尾
+                                                foreach (string city in changweidistrict.Split(','))//保存商品类型城市长尾
                                                 {
-                                                    string city = str;
                                                     if (!string.IsNullOrEmpty(city.Trim()))
                                                     {
                                                         string keyname = dr["typename"] + city;
@@ -243,9 +240,8 @@ namespace Company.cube
                                         {
                                             if (!string.IsNullOrEmpty(changweicity) && !changweicity.ToLower().Contains("html"))
                                             {
-                                                foreach (string str in changweicity.Split(','))//保存商品市级长尾
+                                                foreach (string city in changweicity.Split(','))//保存商品市级长尾
                                                 {
-                                                    string city = str;
                                                     if (!string.IsNullOrEmpty(city.Trim()))
                                                     {
                                                         string keyname = city + dr["ProductName"];
@@ -254,17 +250,16 @@ namespace Company.cube
                                                 }
                                             }
                                         }
-                                        else if (IsNew && keypro.Rows.Count > 0)
+                                        else if (IsNew && productltdt.Rows.Count > 0)
                                         {
-                                            DataRow[] drss = keypro.Select(" PID='" + dr["id"].ToString() + "' ");
+                                            DataRow[] drss = productltdt.Select(" PID='" + dr["id"].ToString() + "' ");
                                             if (drss.Length > 0)
                                             {
                                                 string ltwords = drss[0]["LtWords"].ToString();
                                                 if (ltwords.Trim() != string.Empty)
                                                 {
-                                                    foreach (string sss in ltwords.Split(','))//保存商品类型区域长尾
+                                                    foreach (string district in ltwords.Split(','))//保存商品类型区域长尾
                                                     {
-                                                        string district = sss;
                                                         if (!string.IsNullOrEmpty(district.Trim()))
                                                         {
                                                             if (drss[0]["IsFront"].ToString() == "0")
@@ -286,9 +281,8 @@ namespace Company.cube
                                         {
                                             if (!string.IsNullOrEmpty(changweidistrict) && !changweidistrict.ToLower().Contains("html"))
                                             {
-                                                foreach (string str in changweidistrict.Split(','))//保存商品市级长尾
+                                                foreach (string city in changweidistrict.Split(','))//保存商品市级长尾
                                                 {
-                                                    string city = str;
                                                     if (!string.IsNullOrEmpty(city.Trim()))
                                                     {
                                                         string keyname = dr["ProductName"] + city;
@@ -301,10 +295,8 @@ namespace Company.cube
                                 }
                             }
                         }
-                        string longtailtext = "";
-                        longtailtext = GatherClass.GetHttpPage("http://" + _config.URL + "/product/city.txt", Encoding.Default).Replace("，", ",").Replace(".", ",").Replace("|", ",");//保存文件长尾
-                        string customarea = string.Empty;
-                        customarea = GatherClass.GetHttpPage("http://" + _config.URL + "/pages/customarea/customarea.txt", Encoding.Default).Replace("，", ",").Replace(".", ",").Replace("|", ",");//保存文件长尾
+                        string longtailtext = GatherClass.GetHttpPage("http://" + _config.URL + "/product/city.txt", Encoding.Default).Replace("，", ",").Replace(".", ",").Replace("|", ",");//保存文件长尾
+                        string customarea = GatherClass.GetHttpPage("http://" + _config.URL + "/pages/customarea/customarea.txt", Encoding.Default).Replace("，", ",").Replace(".", ",").Replace("|", ",");//保存文件长尾
                         if (customarea.ToLower().Contains("html"))
                         {
                             customarea = string.Empty;
@@ -317,11 +309,10 @@ namespace Company.cube
                             {
                                 foreach (string item in lts)
                                 {
-                                    string stritem = item;
-                                    string[] lstra = stritem.Split(new string[] { "|", ",", "，" }, StringSplitOptions.RemoveEmptyEntries);
-                                    if (lstra.Length > 1)
+                                    string[] parts = item.Split(new string[] { "|", ",", "，" }, StringSplitOptions.RemoveEmptyEntries);
+                                    if (parts.Length > 1)
                                     {
-                                        cityqu.Add(lstra[1].ToLower());
+                                        cityqu.Add(parts[1].ToLower());
                                     }
                                 }
                             }
@@ -330,11 +321,10 @@ namespace Company.cube
                             {
                                 foreach (string item in customareastr)
                                 {
-                                    string stritem = item;
-                                    string[] lstra = stritem.Split(new string[] { "|", ",", "，" }, StringSplitOptions.RemoveEmptyEntries);
-                                    if (lstra.Length > 1)
+                                    string[] parts = item.Split(new string[] { "|", ",", "，" }, StringSplitOptions.RemoveEmptyEntries);
+                                    if (parts.Length > 1)
                                     {
-                                        cityqu.Add(lstra[1].ToLower());
+                                        cityqu.Add(parts[1].ToLower());
                                     }
                                 }
                             }
@@ -343,15 +333,14 @@ namespace Company.cube
                                 foreach (string city in cityqu)
                                 {
                                     string cityv = "site:(" + curUrl + ") inurl:(" + city + "_)";
-                                    string url = string.Concat(new object[] { "http://www.baidu.com/s?wd=", HttpUtility.UrlEncode(cityv, Encoding.GetEncoding("gb2312")), "&rn=20", "&usm=2" });
+                                    string url = "http://www.baidu.com/s?wd=" + HttpUtility.UrlEncode(cityv, Encoding.GetEncoding("gb2312")) + "&rn=20" + "&usm=2";
                                     if (m_baidu == null) m_baidu = new baidu();
                                     List<string> citykey = m_baidu.GetCityKeywords(url);
                                     if (citykey.Count > 0)
                                     {
                                         foreach (string curcity in citykey)//保存百度搜索长尾
                                         {
-                                            string str = curcity;
-                                            if (str.Trim() != "" && KeyWordTable.Select("keyname='" + str.Replace("'", "’") + "'").Length == 0) KeyWordTable.Rows.Add(new object[] { str.ToString().Replace("'", "’"), 6 });
+                                            if (curcity.Trim() != "" && KeyWordTable.Select("keyname='" + curcity.Replace("'", "’") + "'").Length == 0) KeyWordTable.Rows.Add(new object[] { curcity.Replace("'", "’"), 6 });
                                         }
                                     }
                                 }
@@ -360,8 +349,7 @@ namespace Company.cube
                     }
                     #region 特征词和商贸通词
 
-                    DataSet fwds = new DataSet();
-                    fwds = ServiceEntry.GetFeatureWord(_config);
+                    DataSet fwds = ServiceEntry.GetFeatureWord(_config);
                     DataRow newRow = null;
                     if (fwds != null && fwds.Tables.Count > 0 && fwds.Tables[0].Rows.Count > 0 && KeyWordTable != null)
                     {
@@ -451,8 +439,7 @@ namespace Company.cube
                     }
                     #endregion
                     #region 自定义关键词
-                    string extrakeywords = string.Empty;
-                    extrakeywords = GatherClass.GetHttpPage("http://" + _config.URL + "/extrakeywords.txt", Encoding.Default).Replace("，", ",").Replace(".", ",").Replace("|", ",");//获取自定义长尾关键词文件
+                    string extrakeywords = GatherClass.GetHttpPage("http://" + _config.URL + "/extrakeywords.txt", Encoding.Default).Replace("，", ",").Replace(".", ",").Replace("|", ",");//获取自定义长尾关键词文件
                     if (extrakeywords.ToLower().Contains("html"))
                     {
                         extrakeywords = string.Empty;
@@ -464,16 +451,14 @@ namespace Company.cube
                         {
                             foreach (string item in extrakeywordsstr)
                             {
-                                string str = item;
-                                if (str.Trim() != "" && KeyWordTable.Select("keyname='" + str.Replace("'", "’") + "'").Length == 0) KeyWordTable.Rows.Add(new object[] { str.ToString().Replace("'", "’"), 8 });
+                                if (item.Trim() != "" && KeyWordTable.Select("keyname='" + item.Replace("'", "’") + "'").Length == 0) KeyWordTable.Rows.Add(new object[] { item.Replace("'", "’"), 8 });
                             }
                         }
                     }
                     #endregion
                     if (KeyWordTable != null && KeyWordTable.Rows.Count > 0)
                     {
-                        DataView dview = KeyWordTable.DefaultView;
-                        KeyWordTable = dview.ToTable(true, "keyname", "keytype");
+                        KeyWordTable = KeyWordTable.DefaultView.ToTable(true, "keyname", "keytype");
                         KeyWordTable.AcceptChanges();
                         DataView dv1 = KeyWordTable.DefaultView;
                         dv1.Sort = "KeyType Asc";
@@ -622,8 +607,8 @@ namespace Company.cube
                     System.IO.Directory.CreateDirectory(appStartPath);
                 }
                 //今天的日期
-                string toding = DateTime.Now.ToString("yyyy-MM-dd");
-                string logFilePath = appStartPath + toding + ".log";
+                string today = DateTime.Now.ToString("yyyy-MM-dd");
+                string logFilePath = appStartPath + today + ".log";
                 System.IO.FileStream fileStream = null;
                 if (!System.IO.File.Exists(logFilePath))
                 {
