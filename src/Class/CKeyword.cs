@@ -138,31 +138,31 @@ namespace Company.cube.Class
                     }
 
                     //拼接
-                    bool read1txtsuccess = true;
-                    string txt1 = string.Empty;
-                    string txt2 = string.Empty;
+                    bool readtxtsuccess = true;
+                    string changweicity = string.Empty;
+                    string changweidistrict = string.Empty;
                     try
                     {
                         using (WebClient wc = new WebClient())
                         {
-                            txt1 = wc.DownloadString("http://" + config.URL + "/product/c1.txt").Replace("，", ",").Replace(".", ",").Replace("热销", "").Replace("远销", "");
-                            txt2 = wc.DownloadString("http://" + config.URL + "/product/c2.txt").Replace("，", ",").Replace(".", ",");
+                            changweicity = wc.DownloadString("http://" + config.URL + "/product/c1.txt").Replace("，", ",").Replace(".", ",").Replace("热销", "").Replace("远销", "");
+                            changweidistrict = wc.DownloadString("http://" + config.URL + "/product/c2.txt").Replace("，", ",").Replace(".", ",");
                         }
                     }
                     catch
                     {
-                        read1txtsuccess = false;
+                        readtxtsuccess = false;
                     }
 
 
                     //分割成关键词，加入
-                    if (read1txtsuccess)
+                    if (readtxtsuccess)
                     {
-                        DataTable producttypedt1 = ServiceEntry.GetServiceData(config,
+                        DataTable producttypedt = ServiceEntry.GetServiceData(config,
                                                                                 "<ProductType needitem=\"id,typename,parentid,contents\" IsDel=\"0\" />"
                                                                                 ).Tables[0];
 
-                        DataTable producttypedt = ServiceEntry.GetServiceData(config,
+                        DataTable productdt = ServiceEntry.GetServiceData(config,
                                                                                 "<Products needitem=\"id,ProductName,Contents\" IsDel=\"0\"/>"
                                                                                 ).Tables[0];
 
@@ -183,22 +183,21 @@ namespace Company.cube.Class
                         }
 
                         #region 类
-                        foreach (DataRow tdr in producttypedt1.Rows)
+                        foreach (DataRow tdr in producttypedt.Rows)
                         {
                             //过滤文本
                             if (!seotxtexist)
                             {
-                                if (!string.IsNullOrEmpty(txt1) && !(txt1.ToLower().Contains("html")))
+                                if (!string.IsNullOrEmpty(changweicity) && !(changweicity.ToLower().Contains("html")))
                                 {
-                                    foreach (string g in txt1.Split(','))
+                                    foreach (string city in changweicity.Split(','))
                                     {
-                                        string tftxt = g;
-                                        if (!string.IsNullOrEmpty(tftxt.Trim()))
+                                        if (!string.IsNullOrEmpty(city.Trim()))
                                         {
-                                            if (KeyWordTable.Select("keyname='" + (tftxt + tdr["typename"]).Replace("'", "''") + "'").Length == 0)
+                                            if (KeyWordTable.Select("keyname='" + (city + tdr["typename"]).Replace("'", "''") + "'").Length == 0)
                                             {
                                                 KeyWordTable.Rows.Add(new object[] {
-                                                    tftxt + tdr["typename"],
+                                                    city + tdr["typename"],
                                                     8});
                                             }
                                         }
@@ -207,32 +206,31 @@ namespace Company.cube.Class
                             }
                             else if (seotxtexist && producttypeltdt.Rows.Count > 0)  //按短语生成
                             {
-                                DataRow[] foucstxtlt = producttypeltdt.Select(" TID='" + tdr["id"].ToString() + "' ");
-                                if (foucstxtlt.Length > 0)
+                                DataRow[] ltrows = producttypeltdt.Select(" TID='" + tdr["id"].ToString() + "' ");
+                                if (ltrows.Length > 0)
                                 {
-                                    string ltwords = foucstxtlt[0]["LtWords"].ToString();
+                                    string ltwords = ltrows[0]["LtWords"].ToString();
                                     if (ltwords.Trim() != string.Empty)
                                     {
-                                        foreach (string g in ltwords.Split(','))
+                                        foreach (string district in ltwords.Split(','))
                                         {
-                                            string tftxt = g;
-                                            if (!string.IsNullOrEmpty(tftxt.Trim()))
+                                            if (!string.IsNullOrEmpty(district.Trim()))
                                             {
-                                                if (foucstxtlt[0]["IsFront"].ToString() == "0")
+                                                if (ltrows[0]["IsFront"].ToString() == "0")
                                                 {
-                                                    if (KeyWordTable.Select("keyname='" + (tdr["typename"] + tftxt).Replace("'", "''") + "'").Length == 0)
+                                                    if (KeyWordTable.Select("keyname='" + (tdr["typename"] + district).Replace("'", "''") + "'").Length == 0)
                                                     {
                                                         KeyWordTable.Rows.Add(new object[] {
-                                                                                            tdr["typename"] + tftxt,
+                                                                                            tdr["typename"] + district,
                                                                                             8 });
                                                     }
                                                 }
                                                 else
                                                 {
-                                                    if (KeyWordTable.Select("keyname='" + (tftxt + tdr["typename"]).Replace("'", "''") + "'").Length == 0)
+                                                    if (KeyWordTable.Select("keyname='" + (district + tdr["typename"]).Replace("'", "''") + "'").Length == 0)
                                                     {
                                                         KeyWordTable.Rows.Add(new object[] {
-                                                                                            tftxt + tdr["typename"],
+                                                                                            district + tdr["typename"],
                                                                                             8});
                                                     }
                                                 }
@@ -243,18 +241,17 @@ namespace Company.cube.Class
                             }
                             else
                             {
-                                if (!string.IsNullOrEmpty(txt2) && !(txt2.ToLower().Contains("html")))
+                                if (!string.IsNullOrEmpty(changweidistrict) && !(changweidistrict.ToLower().Contains("html")))
                                 {
-                                    foreach (string g in txt2.Split(','))
+                                    foreach (string district in changweidistrict.Split(','))
                                     {
-                                        string tftxt = g;
 
-                                        if (!string.IsNullOrEmpty(tftxt.Trim()))
+                                        if (!string.IsNullOrEmpty(district.Trim()))
                                         {
-                                            if (KeyWordTable.Select("keyname='" + (tdr["typename"] + tftxt).Replace("'", "''") + "'").Length == 0)
+                                            if (KeyWordTable.Select("keyname='" + (tdr["typename"] + district).Replace("'", "''") + "'").Length == 0)
                                             {
                                                 KeyWordTable.Rows.Add(new object[] {
-                                                    tdr["typename"] + tftxt,
+                                                    tdr["typename"] + district,
                                                     8 });
                                             }
                                         }
@@ -265,22 +262,21 @@ namespace Company.cube.Class
                         #endregion
 
                         #region 产品
-                        foreach (DataRow tdr in producttypedt.Rows)
+                        foreach (DataRow tdr in productdt.Rows)
                         {
                             if (!seotxtexist)
                             {
-                                if (!string.IsNullOrEmpty(txt1) && !(txt1.ToLower().Contains("html")))
+                                if (!string.IsNullOrEmpty(changweicity) && !(changweicity.ToLower().Contains("html")))
                                 {
-                                    foreach (string g in txt1.Split(','))
+                                    foreach (string city in changweicity.Split(','))
                                     {
-                                        string tftxt = g;
 
-                                        if (!string.IsNullOrEmpty(tftxt.Trim()))
+                                        if (!string.IsNullOrEmpty(city.Trim()))
                                         {
-                                            if (KeyWordTable.Select("keyname='" + (tftxt + tdr["ProductName"]).Replace("'", "''") + "'").Length == 0)
+                                            if (KeyWordTable.Select("keyname='" + (city + tdr["ProductName"]).Replace("'", "''") + "'").Length == 0)
                                             {
                                                 KeyWordTable.Rows.Add(new object[] {
-                                                    tftxt + tdr["ProductName"],
+                                                    city + tdr["ProductName"],
                                                     8 });
                                             }
                                         }
@@ -289,33 +285,32 @@ namespace Company.cube.Class
                             }
                             else if (seotxtexist && productltdt.Rows.Count > 0)  //按短语生成
                             {
-                                DataRow[] foucstxtlt = productltdt.Select(" PID='" + tdr["id"].ToString() + "' ");
-                                if (foucstxtlt.Length > 0)
+                                DataRow[] ltrows = productltdt.Select(" PID='" + tdr["id"].ToString() + "' ");
+                                if (ltrows.Length > 0)
                                 {
-                                    string ltwords = foucstxtlt[0]["LtWords"].ToString();
+                                    string ltwords = ltrows[0]["LtWords"].ToString();
                                     if (ltwords.Trim() != string.Empty)
                                     {
-                                        foreach (string g in ltwords.Split(','))
+                                        foreach (string district in ltwords.Split(','))
                                         {
-                                            string tftxt = g;
 
-                                            if (!string.IsNullOrEmpty(tftxt.Trim()))
+                                            if (!string.IsNullOrEmpty(district.Trim()))
                                             {
-                                                if (foucstxtlt[0]["IsFront"].ToString() == "0")
+                                                if (ltrows[0]["IsFront"].ToString() == "0")
                                                 {
-                                                    if (KeyWordTable.Select("keyname='" + (tdr["ProductName"] + tftxt).Replace("'", "''") + "'").Length == 0)
+                                                    if (KeyWordTable.Select("keyname='" + (tdr["ProductName"] + district).Replace("'", "''") + "'").Length == 0)
                                                     {
                                                         KeyWordTable.Rows.Add(new object[] {
-                                                            tdr["ProductName"] + tftxt,
+                                                            tdr["ProductName"] + district,
                                                             8 });
                                                     }
                                                 }
                                                 else
                                                 {
-                                                    if (KeyWordTable.Select("keyname='" + (tftxt + tdr["ProductName"]).Replace("'", "''") + "'").Length == 0)
+                                                    if (KeyWordTable.Select("keyname='" + (district + tdr["ProductName"]).Replace("'", "''") + "'").Length == 0)
                                                     {
                                                         KeyWordTable.Rows.Add(new object[] {
-                                                    tftxt + tdr["ProductName"],
+                                                    district + tdr["ProductName"],
                                                     8});
                                                     }
                                                 }
@@ -326,18 +321,17 @@ namespace Company.cube.Class
                             }
                             else
                             {
-                                if (!string.IsNullOrEmpty(txt2) && !(txt2.ToLower().Contains("html")))
+                                if (!string.IsNullOrEmpty(changweidistrict) && !(changweidistrict.ToLower().Contains("html")))
                                 {
-                                    foreach (string g in txt2.Split(','))
+                                    foreach (string district in changweidistrict.Split(','))
                                     {
-                                        string tftxt = g;
 
-                                        if (!string.IsNullOrEmpty(tftxt.Trim()))
+                                        if (!string.IsNullOrEmpty(district.Trim()))
                                         {
-                                            if (KeyWordTable.Select("keyname='" + (tdr["ProductName"] + tftxt).Replace("'", "''") + "'").Length == 0)
+                                            if (KeyWordTable.Select("keyname='" + (tdr["ProductName"] + district).Replace("'", "''") + "'").Length == 0)
                                             {
                                                 KeyWordTable.Rows.Add(new object[] {
-                                                    tdr["ProductName"] + tftxt,
+                                                    tdr["ProductName"] + district,
                                                     8 });
 
                                             }
@@ -351,49 +345,43 @@ namespace Company.cube.Class
                     }
 
                     #region  城市关键词处理 
-                    string txt11 = "";
-                    string txt22 = "";
-
                     //城市关键词
-                    txt11 = GatherClass.GetHttpPage("http://" + config.URL + "/product/city.txt", Encoding.Default).Replace("，", ",").Replace(".", ",").Replace("|", ",");
-                    txt22 = string.Empty;
-                    txt22 = GatherClass.GetHttpPage("http://" + config.URL + "/pages/customarea/customarea.txt", Encoding.Default).Replace("，", ",").Replace(".", ",").Replace("|", ",");
+                    string longtailtext = GatherClass.GetHttpPage("http://" + config.URL + "/product/city.txt", Encoding.Default).Replace("，", ",").Replace(".", ",").Replace("|", ",");
+                    string customarea = GatherClass.GetHttpPage("http://" + config.URL + "/pages/customarea/customarea.txt", Encoding.Default).Replace("，", ",").Replace(".", ",").Replace("|", ",");
 
 
-                    if (txt22.Contains("您的访问出错了") || txt22.Contains("网页未找到"))
+                    if (customarea.Contains("您的访问出错了") || customarea.Contains("网页未找到"))
                     {
-                        txt22 = "";
+                        customarea = "";
                     }
 
-                    if (!txt11.StartsWith("$") || !txt22.StartsWith("$"))
+                    if (!longtailtext.StartsWith("$") || !customarea.StartsWith("$"))
                     {
-                        string[] kais = txt11.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] lines = longtailtext.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
                         List<string> citylist = new List<string>();
-                        if (kais.Length > 0)
+                        if (lines.Length > 0)
                         {
-                            foreach (string kai in kais)
+                            foreach (string city in lines)
                             {
-                                string city = kai;
-                                string[] kaikaikai = city.Split(new string[] { "|", ",", "，" }, StringSplitOptions.RemoveEmptyEntries);
-                                if (kaikaikai.Length > 1)
+                                string[] parts = city.Split(new string[] { "|", ",", "，" }, StringSplitOptions.RemoveEmptyEntries);
+                                if (parts.Length > 1)
                                 {
-                                    citylist.Add(kaikaikai[1].ToLower());
+                                    citylist.Add(parts[1].ToLower());
                                 }
                             }
                         }
 
-                        string[] custom = txt22.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] custom = customarea.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
 
 
                         if (custom.Length > 0)
                         {
-                            foreach (string kai in custom)
+                            foreach (string area in custom)
                             {
-                                string area = kai;
-                                string[] kaikaikai = area.Split(new string[] { "|", ",", "，" }, StringSplitOptions.RemoveEmptyEntries);
-                                if (kaikaikai.Length > 1)
+                                string[] parts = area.Split(new string[] { "|", ",", "，" }, StringSplitOptions.RemoveEmptyEntries);
+                                if (parts.Length > 1)
                                 {
-                                    citylist.Add(kaikaikai[1].ToLower());
+                                    citylist.Add(parts[1].ToLower());
                                 }
                             }
                         }
@@ -411,12 +399,11 @@ namespace Company.cube.Class
                                 #endregion
                                 if (keys.Count > 0)
                                 {
-                                    foreach (string ci in keys)
+                                    foreach (string curcity in keys)
                                     {
-                                        string cities = ci;
-                                        if (cities.Trim() != "" && KeyWordTable.Select("keyname='" + cities.Replace("'", "''") + "'").Length == 0)
+                                        if (curcity.Trim() != "" && KeyWordTable.Select("keyname='" + curcity.Replace("'", "''") + "'").Length == 0)
                                         {
-                                            KeyWordTable.Rows.Add(new object[] { cities, 6 });
+                                            KeyWordTable.Rows.Add(new object[] { curcity, 6 });
                                         }
                                     }
                                 }
@@ -430,8 +417,7 @@ namespace Company.cube.Class
 
 
                 #region 组词
-                DataSet FeatureWordDs = new DataSet();
-                FeatureWordDs = ServiceEntry.GetFeatureWord(config);
+                DataSet FeatureWordDs = ServiceEntry.GetFeatureWord(config);
                 DataRow Fdr = null;
                 if (FeatureWordDs != null && FeatureWordDs.Tables.Count > 0 && FeatureWordDs.Tables[0].Rows.Count > 0 &&
                     KeyWordTable != null)
@@ -498,29 +484,29 @@ namespace Company.cube.Class
                                                 }
 
 
-                                                foreach (DataColumn pdrDt in TradeWordDs.Tables["TS_Phrase"].Columns)
+                                                foreach (DataColumn dc in TradeWordDs.Tables["TS_Phrase"].Columns)
                                                 {
-                                                    if (pdrDt.ColumnName.Contains("TitleDescribe"))
+                                                    if (dc.ColumnName.Contains("TitleDescribe"))
                                                     {
-                                                        if (PhraseDr[pdrDt.ColumnName].ToString().Contains(PhraseDr["PrecisionWord"].ToString()))
+                                                        if (PhraseDr[dc.ColumnName].ToString().Contains(PhraseDr["PrecisionWord"].ToString()))
                                                         {
-                                                            if (KeyWordTable.Select("keyname='" + PhraseDr[pdrDt.ColumnName].ToString().Replace("'", "''") + "'").Length > 0)
+                                                            if (KeyWordTable.Select("keyname='" + PhraseDr[dc.ColumnName].ToString().Replace("'", "''") + "'").Length > 0)
                                                             {
                                                                 continue;
                                                             }
                                                             Fdr = KeyWordTable.NewRow();
-                                                            Fdr["keyname"] = PhraseDr[pdrDt.ColumnName].ToString();
+                                                            Fdr["keyname"] = PhraseDr[dc.ColumnName].ToString();
                                                             Fdr["keytype"] = 10;
                                                             KeyWordTable.Rows.Add(Fdr);
                                                         }
                                                         else
                                                         {
-                                                            if (KeyWordTable.Select("keyname='" + (PhraseDr["PrecisionWord"].ToString() + PhraseDr[pdrDt.ColumnName].ToString()).Replace("'", "''") + "'").Length > 0)
+                                                            if (KeyWordTable.Select("keyname='" + (PhraseDr["PrecisionWord"].ToString() + PhraseDr[dc.ColumnName].ToString()).Replace("'", "''") + "'").Length > 0)
                                                             {
                                                                 continue;
                                                             }
                                                             Fdr = KeyWordTable.NewRow();
-                                                            Fdr["keyname"] = PhraseDr["PrecisionWord"].ToString() + PhraseDr[pdrDt.ColumnName].ToString();
+                                                            Fdr["keyname"] = PhraseDr["PrecisionWord"].ToString() + PhraseDr[dc.ColumnName].ToString();
                                                             Fdr["keytype"] = 10;
                                                             KeyWordTable.Rows.Add(Fdr);
                                                         }
@@ -542,22 +528,21 @@ namespace Company.cube.Class
 
                 #region 自定义关键词WEBKEY.TXT
 
-                string txt4 = GatherClass.GetHttpPage("http://" + config.URL + "/extrakeywords.txt", Encoding.Default).Replace("，", ",").Replace(".", ",").Replace("|", ",");
-                if (txt4.Contains("您的访问出错了") || txt4.Contains("网页未找到"))
+                string extrakeywords = GatherClass.GetHttpPage("http://" + config.URL + "/extrakeywords.txt", Encoding.Default).Replace("，", ",").Replace(".", ",").Replace("|", ",");
+                if (extrakeywords.Contains("您的访问出错了") || extrakeywords.Contains("网页未找到"))
                 {
-                    txt4 = "";
+                    extrakeywords = "";
                 }
-                if (!txt4.StartsWith("$"))
+                if (!extrakeywords.StartsWith("$"))
                 {
-                    string[] kais = txt4.Split(new string[] { "\r\n", "\n", "," }, StringSplitOptions.RemoveEmptyEntries);
-                    if (kais.Length > 0)
+                    string[] extrakeywordsstr = extrakeywords.Split(new string[] { "\r\n", "\n", "," }, StringSplitOptions.RemoveEmptyEntries);
+                    if (extrakeywordsstr.Length > 0)
                     {
-                        foreach (string kai in kais)
+                        foreach (string item in extrakeywordsstr)
                         {
-                            string cities = kai;
-                            if (cities.Trim() != "" && KeyWordTable.Select("keyname='" + cities.Replace("'", "''") + "'").Length == 0)
+                            if (item.Trim() != "" && KeyWordTable.Select("keyname='" + item.Replace("'", "''") + "'").Length == 0)
                             {
-                                KeyWordTable.Rows.Add(new object[] { cities, 8 });
+                                KeyWordTable.Rows.Add(new object[] { item, 8 });
                             }
                         }
                     }
