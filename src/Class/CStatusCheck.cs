@@ -99,7 +99,7 @@ namespace Company.cube.Class
             CommonLibrary.CommonClass.AddNodeAttribute(xml, "state", state);
             CommonLibrary.CommonClass.AddNodeAttribute(xml, "points", points.ToString());
             CommonLibrary.CommonClass.AddNodeAttribute(xml, "memo", result);
-            int dataret = ServiceEntry.PostSiteStatus(config, xml);
+            ServiceEntry.PostSiteStatus(config, xml);
             #endregion
         }
         #region 百度快照情况
@@ -114,8 +114,7 @@ namespace Company.cube.Class
             string urladdress = "http://www.baidu.com/s?wd=site%3A" + realurl;
             string httppage = GatherClass.GetHttpPage(urladdress, System.Text.Encoding.GetEncoding("utf-8"));
 
-            ArrayList artitles = new ArrayList();
-            artitles = GatherClass.GetArray(httppage, "<span class=\"g\">", "</span>", false, false);
+            ArrayList artitles = GatherClass.GetArray(httppage, "<span class=\"g\">", "</span>", false, false);
             //首页快照
             result += "<p>百度相关检测：</p>";
             bool hassnapshot = false;
@@ -255,10 +254,10 @@ namespace Company.cube.Class
 
             }
             result += "<p>关键词密度检测：(建议在2%~8%之间)</p>";
-            string[] keyss = new string[] { keyname1, keyname2, keyname3 };
-            for (int k = 0; k < keyss.Length; k++)
+            string[] keys = new string[] { keyname1, keyname2, keyname3 };
+            for (int k = 0; k < keys.Length; k++)
             {
-                string str = keyss[k].ToString();
+                string str = keys[k];
                 Regex re = new Regex(Regex.Escape(str), RegexOptions.IgnoreCase | RegexOptions.Singleline);
                 MatchCollection match = re.Matches(httppage);
                 // Density is keyword characters over total text characters; for example, a
