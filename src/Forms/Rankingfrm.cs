@@ -420,7 +420,7 @@ namespace Company.cube.Forms
             if (File.Exists(filepath))
             {
                 webBrowser.Document.InvokeScript("message", new object[] { "正在获取关键词历史记录(" + file + ")！" });
-                Thread thlinkosd = new Thread(new ParameterizedThreadStart(o =>
+                Thread readthread = new Thread(new ParameterizedThreadStart(o =>
                 {
                     using (StreamReader sr = new StreamReader(o.ToString(), Encoding.Default))
                     {
@@ -445,7 +445,7 @@ namespace Company.cube.Forms
                         }));
                     }
                 }));
-                thlinkosd.Start(filepath);
+                readthread.Start(filepath);
             }
         }
 
@@ -752,8 +752,8 @@ namespace Company.cube.Forms
                         //20150128 新增设置是否显示无数据
                         if (base360.Split('|').Length > 1 || shownonedata)
                         {
-                            string so760 = "[{\"key\":\"" + key.Replace("\"", "") + "\",\"yinqing\":\"360\",\"paiming\":\"...\",\"typeindex\":\"1\"}]";
-                            webBrowser.Document.InvokeScript("insertRow", new object[] { so760, tempcount });
+                            string so360 = "[{\"key\":\"" + key.Replace("\"", "") + "\",\"yinqing\":\"360\",\"paiming\":\"...\",\"typeindex\":\"1\"}]";
+                            webBrowser.Document.InvokeScript("insertRow", new object[] { so360, tempcount });
                             HtmlElement tr = webBrowser.Document.GetElementById("tr1" + tempcount);
                             if (tr != null)
                             {
