@@ -23,13 +23,12 @@ namespace Company.cube
         public static Process GetRunningInstance()
         {
             Process currentProcess = Process.GetCurrentProcess();
-            string Path = currentProcess.MainModule.FileName;
-            Process[] Processes = Process.GetProcessesByName(currentProcess.ProcessName);
-            foreach (Process process in Processes)
+            string path = currentProcess.MainModule.FileName;
+            foreach (Process process in Process.GetProcessesByName(currentProcess.ProcessName))
             {
                 // A match needs both the same executable path and a different process id, which
                 // excludes the current process.
-                if (process.MainModule.FileName == Path
+                if (process.MainModule.FileName == path
                         && process.Id != currentProcess.Id)
                 {
                     return process;
